@@ -655,6 +655,13 @@ namespace Pritatro
                         Array.Copy(byteArray, 0, data, startIndex, 4);
                         startIndex += 4;
                     }
+                    else if (val is short)
+                    {
+                        byteArray = BitConverter.GetBytes((short)val);
+                        ReverseBytes(byteArray, byteOrder);
+                        Array.Copy(byteArray, 0, data, startIndex, 2);
+                        startIndex += 2;
+                    }
                     else if (val is ushort)
                     {
                         byteArray = BitConverter.GetBytes((ushort)val);
@@ -1382,6 +1389,7 @@ namespace Pritatro
                 }
 
                 result = proc.StandardOutput.ReadToEnd();
+                proc.WaitForExit();
 
                 return proc.ExitCode;
             }
@@ -1459,7 +1467,7 @@ namespace Pritatro
             }
 
             return string.Concat(
-                sign ? hours : hours * -1,
+                sign ? hours : Math.Abs(hours),
                 "° ",
                 min,
                 "' ",
