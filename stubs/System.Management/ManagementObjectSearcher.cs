@@ -55,17 +55,15 @@ namespace System.Management
 
             int count = 0;
             string file = Environment.GetEnvironmentVariable("WMI_PRODUCTS");
-            if (!query.Groups["class"].Value.Equals("Win32_Product", StringComparison.OrdinalIgnoreCase)
-                || string.IsNullOrEmpty(file) || !File.Exists(file))
+            if (query.Groups["class"].Value.Equals("Win32_Product", StringComparison.OrdinalIgnoreCase)
+                && !string.IsNullOrEmpty(file) && File.Exists(file))
             {
-                return new ManagementObjectCollection(count);
-            }
-
-            foreach (string line in File.ReadAllLines(file))
-            {
-                if (line.Trim().Length > 0 && Matches(line.Split('|'), query))
+                foreach (string line in File.ReadAllLines(file))
                 {
-                    count++;
+                    if (line.Trim().Length > 0 && Matches(line.Split('|'), query))
+                    {
+                        count++;
+                    }
                 }
             }
 
