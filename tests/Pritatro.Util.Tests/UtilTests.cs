@@ -4,6 +4,7 @@ namespace Pritatro.Tests
     using System.IO;
     using System.Net;
     using System.Text;
+    using System.Threading.Tasks;
     using Xunit;
 
     /// <summary>
@@ -107,6 +108,12 @@ namespace Pritatro.Tests
             Assert.Equal("225", Util.ValidGrpNetID("225"));
             Assert.Equal("22", Util.ValidPartialGrpNetID("22"));
             Assert.Equal("22", Util.ValidPartialGrpNetID("224"));
+            Assert.Equal("1", Util.ValidNetID("1a"));
+            Assert.Equal("22", Util.ValidGrpNetID("22a"));
+            Assert.Equal("2", Util.ValidPartialGrpNetID("2a"));
+#pragma warning disable CS0618
+            Assert.Equal("8", Util.ValidPortRange("8a"));
+#pragma warning restore CS0618
         }
 
         [Fact]
@@ -118,6 +125,7 @@ namespace Pritatro.Tests
             Assert.False(Util.ValidID(1, true));
             Assert.True(Util.ValidHex("0A1F"));
             Assert.False(Util.ValidHex("0A1G"));
+            Assert.False(Util.ValidHex("0A1FG"));
         }
 
         [Fact]
@@ -127,11 +135,14 @@ namespace Pritatro.Tests
             Assert.Null(Util.StringToHexVal("0A1"));
             Assert.Null(Util.StringToHexVal("0A"));
             Assert.Null(Util.StringToHexVal("0G1B"));
+            Assert.Null(Util.StringToHexVal("0A1B2G"));
 
             Assert.Equal("Hi", Util.byteArrayDecimalToString(Encoding.Unicode.GetBytes("48-00-69")));
 
             Assert.True(Util.Compare(new byte[] { 1, 2 }, new byte[] { 1, 2 }));
             Assert.False(Util.Compare(new byte[] { 1, 2 }, new byte[] { 1, 3 }));
+            Assert.False(Util.Compare(new byte[] { 1, 2 }, new byte[] { 1 }));
+            Assert.False(Util.Compare(new byte[] { 1 }, new byte[] { 1, 2 }));
         }
 
         [Fact]
@@ -140,6 +151,7 @@ namespace Pritatro.Tests
             Assert.Equal("001 01.234", Util.FormatTime(61234));
             Assert.Equal("-001 01.234", Util.FormatTime(-61234));
             Assert.Equal("000 00.500", Util.FormatTime(500));
+            Assert.Equal("-000 30.000", Util.FormatTime(-30000));
             Assert.Equal(string.Empty, Util.FormatTime(0));
             Assert.Equal("000 00.000", Util.FormatTime(0, true));
 
@@ -170,6 +182,14 @@ namespace Pritatro.Tests
             Assert.Equal(3, Util.ExecuteCommand("sh", "-c \"exit 3\"", out result));
             Assert.Equal(0, Util.ExecuteCommand("echo", "hi", true, out result));
             Assert.Equal("hi\n", result);
+
+            // More output, or error output, than a pipe holds must not block the command
+            Task<int> large = Task.Run(() => Util.ExecuteCommand("sh", "-c \"seq 20000\"", true, out result));
+            Assert.True(large.Wait(10000));
+            Assert.EndsWith("19999\n20000\n", result);
+            Task<int> error = Task.Run(() => Util.ExecuteCommand("sh", "-c \"seq 20000 >&2; echo done\"", out result));
+            Assert.True(error.Wait(10000));
+            Assert.Equal("done\n", result);
         }
 
         [Fact]
@@ -216,6 +236,10 @@ namespace Pritatro.Tests
             Assert.Equal(7, length);
             Assert.False(Util.ValidAudioPayload(ref length, new byte[] { 0, 0, 2 }));
             Assert.Equal(0, length);
+            byte[] data = new byte[515];
+            data[1] = 1;
+            Assert.True(Util.ValidAudioPayload(ref length, data));
+            Assert.Equal(515, length);
         }
     }
 }

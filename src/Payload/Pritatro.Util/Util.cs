@@ -789,7 +789,7 @@ namespace Pritatro
         /// <returns>True if they are both equal; false, otherwise</returns>
         public static bool Compare(byte[] a, byte[] b)
         {
-            for (int i = 0; i < a.Length; ++i)
+            for (int i = 0; i < a.Length && i < b.Length; ++i)
             {
                 if (a[i] != b[i])
                 {
@@ -797,7 +797,7 @@ namespace Pritatro
                 }
             }
 
-            return true;
+            return a.Length == b.Length;
         }
 
         /// <summary>
@@ -1005,10 +1005,10 @@ namespace Pritatro
             string bunch = null;
             try
             {
-                int numOfBunches = value.Length / 4;
+                int numOfBunches = (value.Length + 3) / 4;
                 for (int i = 1; i <= numOfBunches; i++)
                 {
-                    bunch = value.Substring((i - 1) * 4, 4);
+                    bunch = value.Substring((i - 1) * 4, Math.Min(4, value.Length - ((i - 1) * 4)));
                     int.Parse(bunch, System.Globalization.NumberStyles.HexNumber);
                 }
 
@@ -1137,7 +1137,7 @@ namespace Pritatro
                         retVal = retVal.Substring(0, val.Length - 1);
                     }
                 }
-                catch (OverflowException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     retVal = retVal.Substring(0, val.Length - 1);
                 }
@@ -1166,7 +1166,7 @@ namespace Pritatro
                         retVal = retVal.Substring(0, val.Length - 1);
                     }
                 }
-                catch (OverflowException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     retVal = retVal.Substring(0, val.Length - 1);
                 }
@@ -1195,7 +1195,7 @@ namespace Pritatro
                         retVal = retVal.Substring(0, val.Length - 1);
                     }
                 }
-                catch (OverflowException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     retVal = retVal.Substring(0, val.Length - 1);
                 }
@@ -1228,7 +1228,7 @@ namespace Pritatro
                         retVal = retVal.Substring(0, val.Length - 1);
                     }
                 }
-                catch (OverflowException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     retVal = retVal.Substring(0, val.Length - 1);
                 }
@@ -1382,13 +1382,15 @@ namespace Pritatro
                 Process proc = new Process();
                 proc.StartInfo = startInfo;
                 proc.Start();
+                System.Threading.Tasks.Task<string> output = proc.StandardOutput.ReadToEndAsync();
+                proc.BeginErrorReadLine();
 
                 if (waitForExit)
                 {
                     proc.WaitForExit();
                 }
 
-                result = proc.StandardOutput.ReadToEnd();
+                result = output.Result;
                 proc.WaitForExit();
 
                 return proc.ExitCode;
@@ -1599,7 +1601,7 @@ namespace Pritatro
 
             if (negative)
             {
-                minutes = minutes * -1;
+                format = "-" + format;
             }
 
             retVal = string.Format(format, minutes.ToString("D3"), seconds.ToString("D2"), microSeconds.ToString("D3"));
@@ -1646,7 +1648,7 @@ namespace Pritatro
             if (data.Length > 3)
             {
                 // 2 devices interleaved
-                int packetLength = (data[1] << 16) + data[2];
+                int packetLength = (data[1] << 8) + data[2];
                 payloadLength = (packetLength * 2) + 3;
 
                 // Check for valid payload length
