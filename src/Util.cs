@@ -195,7 +195,7 @@ namespace Pritatro
         /// <returns>The hex value</returns>
         private static int GetHexVal(char hex)
         {
-            int val = (int)hex;
+            int val = hex;
             return val - (val < 58 ? 48 : 55);
         }
 
@@ -676,7 +676,7 @@ namespace Pritatro
                     }
                     else if (val is byte[])
                     {
-                        byteArray = ((byte[])val);
+                        byteArray = (byte[])val;
                         Array.Copy(byteArray, 0, data, startIndex, byteArray.Length);
                         startIndex += byteArray.Length;
                     }
@@ -809,10 +809,9 @@ namespace Pritatro
         /// <returns>an IP address based on both values combined</returns>
         public static IPAddress GetIPAddress(byte networkID, int garlevikID)
         {
-            int netID = networkID;
-            int ip = netID << 24 | garlevikID;
+            int ip = networkID << 24 | garlevikID;
             Int64 address = IPAddress.HostToNetworkOrder(ip);
-            address &= (uint)0xFFFFFFFF;
+            address &= 0xFFFFFFFF;
             return new IPAddress(address);
         }
 
@@ -837,16 +836,13 @@ namespace Pritatro
         /// interface.</returns>
         public static string IncreaseNetNumber(string ip)
         {
-            string returnValue;
             string[] splitStr = new string[1];
             splitStr[0] = ".";
             string[] origVal = ip.Split(splitStr, StringSplitOptions.None);
             byte ipBits = Convert.ToByte(origVal[0]);
             ipBits++;
             origVal[0] = ipBits.ToString();
-            returnValue = string.Join(splitStr[0], origVal);
-
-            return returnValue;
+            return string.Join(splitStr[0], origVal);
         }
 
         /// <summary>
@@ -858,16 +854,13 @@ namespace Pritatro
         /// adapter interface.</returns>
         public static string GetInterfaceFromRadioIP(string ip)
         {
-            string returnValue;
             string[] splitStr = new string[1];
             splitStr[0] = ".";
             string[] origVal = ip.Split(splitStr, StringSplitOptions.None);
             byte ipBits = Convert.ToByte(origVal[3]);
             ipBits++;
             origVal[3] = ipBits.ToString();
-            returnValue = string.Join(splitStr[0], origVal);
-
-            return returnValue;
+            return string.Join(splitStr[0], origVal);
         }
 
         /// <summary>
@@ -1578,10 +1571,9 @@ namespace Pritatro
                 return string.Empty;
             }
 
-            string retVal = string.Empty;
             int minutes = 0;
-            int seconds = minutes;
-            int microSeconds = minutes;
+            int seconds = 0;
+            int microSeconds = 0;
 
             if (time > 999)
             {
@@ -1604,9 +1596,7 @@ namespace Pritatro
                 format = "-" + format;
             }
 
-            retVal = string.Format(format, minutes.ToString("D3"), seconds.ToString("D2"), microSeconds.ToString("D3"));
-
-            return retVal;
+            return string.Format(format, minutes.ToString("D3"), seconds.ToString("D2"), microSeconds.ToString("D3"));
         }
 
         /// <summary>
