@@ -148,27 +148,27 @@ namespace Pritatro
         /// <param name="add">True for add, false for delete</param>
         /// <param name="persistent">Whether or not the 
         /// target network address should be persisted.</param>
-        /// <param name="ip1">IP destination address</param>
+        /// <param name="destination">IP destination address</param>
         /// <param name="mask">IP subnet mask</param>
-        /// <param name="ip2">IP gateway</param>
+        /// <param name="gateway">IP gateway</param>
         /// <param name="metric">Route cost metric</param>
         private static int RouteCommand(
             bool add,
             bool persistent,
-            string ip1,
+            string destination,
             string mask,
-            string ip2,
+            string gateway,
             string metric)
         {
             string sResult = string.Empty;
-            ip1 = ip1.Replace(" ", string.Empty);
+            destination = destination.Replace(" ", string.Empty);
             mask = mask.Replace(" ", string.Empty);
-            ip2 = ip2.Replace(" ", string.Empty); 
+            gateway = gateway.Replace(" ", string.Empty); 
             metric = !string.IsNullOrEmpty(metric) ? 
                 metric.Replace(" ", string.Empty) : "1";
             string args = string.Empty;
 
-            if (!ValidIP(ip1) || !ValidMaskIP(mask) || !ValidIP(ip2) || !ValidRouteMetric(metric))
+            if (!ValidIP(destination) || !ValidMaskIP(mask) || !ValidIP(gateway) || !ValidRouteMetric(metric))
             {
                 return -1;
             }
@@ -177,11 +177,11 @@ namespace Pritatro
                 persistent ? "-p " : string.Empty,
                 add ? "add" : "delete",
                 " ",
-                ip1, 
+                destination, 
                 " mask ", 
                 mask,
                 " ",
-                ip2, 
+                gateway, 
                 " metric ",
                 metric);
             return Util.ExecuteCommand("route", args, out sResult);
@@ -756,14 +756,14 @@ namespace Pritatro
         public static byte[] ReverseBytes(byte[] inArray)
         {
             byte temp;
-            int count = inArray.Length - 1;
+            int endIndex = inArray.Length - 1;
 
             for (int i = 0; i < inArray.Length / 2; i++)
             {
                 temp = inArray[i];
-                inArray[i] = inArray[count];
-                inArray[count] = temp;
-                count--;
+                inArray[i] = inArray[endIndex];
+                inArray[endIndex] = temp;
+                endIndex--;
             }
 
             return inArray;
@@ -1434,29 +1434,29 @@ namespace Pritatro
             int min = t.Minutes;
             double sec = t.Seconds + t.Milliseconds / 1000.0;
 
-            string p = string.Empty;
+            string hemisphere = string.Empty;
             if (!sign)
             {
                 if (isLatitude)
                 {
                     if (value < 0)
                     {
-                        p = " S";
+                        hemisphere = " S";
                     }
                     else
                     {
-                        p = " N";
+                        hemisphere = " N";
                     }
                 }
                 else
                 {
                     if (value < 0)
                     {
-                        p = " W";
+                        hemisphere = " W";
                     }
                     else
                     {
-                        p = " E";
+                        hemisphere = " E";
                     }
                 }
             }
@@ -1468,7 +1468,7 @@ namespace Pritatro
                 "' ",
                 DoubleToStr(sec, 2),
                 "\"",
-                p);
+                hemisphere);
         }
 
         /// <summary>
@@ -1497,9 +1497,9 @@ namespace Pritatro
             StringBuilder debugValue = new StringBuilder(parsedDebugCode.Length);
             int numberValue = 0;
 
-            foreach (string bytes in parsedDebugCode)
+            foreach (string hexNumber in parsedDebugCode)
             {
-                numberValue = int.Parse(bytes, NumberStyles.HexNumber);
+                numberValue = int.Parse(hexNumber, NumberStyles.HexNumber);
                 if (numberValue == 0)
                 {
                     continue;
